@@ -2,6 +2,19 @@ namespace MavLinkNet
 {
     public static class UasSummary
     {
+        public static UasMessage CreateFromId(uint id)
+        {
+            switch (id)
+            {
+                case 291: return new UasEscStatus();
+                case 295: return new UasAirspeed();
+                case 296: return new UasGlobalPositionSensor();
+                case 299: return new UasWifiConfigAp();
+                case 300: return new UasProtocolVersion();
+                default: return null;
+            }
+        }
+
         public static UasEnumMetadata GetEnumMetadata(string enumName)
         {
             switch (enumName)
