@@ -1,6 +1,5 @@
 namespace MavLinkNet
 {
-    using System;
     using System.IO;
 
     public class UasAirspeed : UasMessage
